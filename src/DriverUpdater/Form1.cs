@@ -6,14 +6,16 @@ using System.Windows.Forms;
 namespace DriverUpdater
 {
 	/// <summary>
-	/// Options dialog. Only the tray checkbox is enabled, and its handler does nothing.
+	/// Options dialog. Only the tray checkbox is enabled: it shows the program's icon in the system tray.
 	/// </summary>
 	public class Form1 : System.Windows.Forms.Form
 	{
+		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.CheckBox chk_programupdates;
 		private System.Windows.Forms.CheckBox chk_autoupdate;
 		private System.Windows.Forms.CheckBox chk_tray;
 		private System.Windows.Forms.CheckBox chk_autoinstall;
+		public System.Windows.Forms.NotifyIcon tray;
 
 		public Form1()
 		{
@@ -21,6 +23,12 @@ namespace DriverUpdater
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+		}
+
+		[STAThread]
+		public static void Main()
+		{
+			Application.Run(new Form1());
 		}
 
 		#region Windows Forms Designer generated code
@@ -31,11 +39,13 @@ namespace DriverUpdater
 		/// </summary>
 		private void InitializeComponent()
 		{
+			components = new System.ComponentModel.Container();
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Form1));
 			this.chk_autoinstall = new System.Windows.Forms.CheckBox();
 			this.chk_tray = new System.Windows.Forms.CheckBox();
 			this.chk_autoupdate = new System.Windows.Forms.CheckBox();
 			this.chk_programupdates = new System.Windows.Forms.CheckBox();
+			this.tray = new System.Windows.Forms.NotifyIcon(this.components);
 			this.SuspendLayout();
 			//
 			// chk_autoinstall
@@ -74,6 +84,11 @@ namespace DriverUpdater
 			this.chk_programupdates.TabIndex = 3;
 			this.chk_programupdates.Text = "Search for programme updates";
 			//
+			// tray
+			//
+			this.tray.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+			this.tray.Text = "DriverUpdater";
+			//
 			// Form1
 			//
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
@@ -89,16 +104,22 @@ namespace DriverUpdater
 			this.ShowInTaskbar = false;
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
 			this.Text = "Options";
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.Form1Closing);
 			this.ResumeLayout(false);
 		}
 		#endregion
 		
 		/// <summary>
-		/// Left empty, so toggling this box changes nothing.
+		/// Shows the tray icon while the box is ticked and hides it when unticked.
 		/// </summary>
 		private void Chk_trayCheckedChanged(object sender, System.EventArgs e)
 		{
-			
+			tray.Visible = chk_tray.Checked;
+		}
+		
+		void Form1Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			tray.Visible = false;
 		}
 	}
 }
