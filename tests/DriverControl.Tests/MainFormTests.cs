@@ -83,7 +83,7 @@ namespace DriverControl.Tests
 			Select("Sample VGA Adapter");
 			Find<TextBox>("txt_value").Text = "written";
 			Assert.Null(Ui.Answer("Yes", save.PerformClick));
-			Assert.DoesNotContain("written", Registry.LocalMachine.OpenSubKey(Display + "\\0000").GetValueNames().Select(name => Registry.LocalMachine.OpenSubKey(Display + "\\0000").GetValue(name)));
+			Assert.Equal("samplevga.inf", Registry.LocalMachine.OpenSubKey(Display + "\\0000").GetValue(""));
 		}
 
 		[Fact]
