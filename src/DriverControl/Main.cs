@@ -446,8 +446,8 @@ namespace DriverControl
 				string tag = trv_devices.SelectedNode.Tag.ToString();
 				string[] args;
 				args = tag.Split('\\');
-				// The value is always written as a string, and the bool result is ignored, so a
-				// failed write is silent.
+				// The value keeps its registry type, and the bool result is ignored, so a failed
+				// write is silent.
 				DriverControl.set_value(txt_key.Text, txt_value.Text, args[0], args[1]);
 			}
 		}
@@ -578,6 +578,8 @@ namespace DriverControl
 			
 		/// <summary>
 		/// Returns "" when the key or value is missing. An empty Device means the class key itself.
+		/// Binary values read as hex bytes joined by '-', multi-string values as their strings joined
+		/// by ',', and environment names are left unexpanded, so that set_value writes back the same.
 		/// </summary>
 		public static string get_value(string Attrib, string HardwareClass, string Device)
 		{
@@ -587,7 +589,14 @@ namespace DriverControl
 					keypath = keypath + "\\" + Device;
 				}
 				RegSubKey = RegKey.OpenSubKey(keypath);
-				return RegSubKey.GetValue(Attrib).ToString();
+				object value = RegSubKey.GetValue(Attrib, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
+				if (value is byte[]) {
+					return BitConverter.ToString((byte[])value);
+				}
+				if (value is string[]) {
+					return String.Join(",", (string[])value);
+				}
+				return value.ToString();
 			}
 			catch {
 				return "";
@@ -601,9 +610,27 @@ namespace DriverControl
 				if (Device != "") {
 					keypath = keypath + "\\" + Device;
 				}
-				// Opened writable. The catch turns access denial into a false return.
+				// Opened writable. The catch turns access denial, or text that does not fit the
+				// value's type, into a false return.
 				RegSubKey = RegKey.OpenSubKey(keypath,true);
-				RegSubKey.SetValue(Attrib, Value);
+				// The text is read back in get_value's form as the type the value already has.
+				RegistryValueKind kind = RegSubKey.GetValueKind(Attrib);
+				object data = Value;
+				switch (kind) {
+					case RegistryValueKind.DWord:
+						data = int.Parse(Value);
+						break;
+					case RegistryValueKind.QWord:
+						data = long.Parse(Value);
+						break;
+					case RegistryValueKind.Binary:
+						data = Array.ConvertAll(Value.Split(new char[] {'-'}, StringSplitOptions.RemoveEmptyEntries), b => Convert.ToByte(b, 16));
+						break;
+					case RegistryValueKind.MultiString:
+						data = Value.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
+						break;
+				}
+				RegSubKey.SetValue(Attrib, data, kind);
 				return true;
 			}
 			catch {

@@ -70,7 +70,7 @@ namespace DriverControl.Tests
 		}
 
 		[Fact]
-		public void Save_asks_and_writes_the_value_as_a_string_only_when_answered_yes()
+		public void Save_asks_and_writes_the_value_in_its_own_type_only_when_answered_yes()
 		{
 			Button save = Find<Button>("btn_save");
 			Select("Sample TV Output", "VideoMemory");
@@ -78,7 +78,17 @@ namespace DriverControl.Tests
 			Assert.Equal("Do you want to save this change?", Ui.Answer("No", save.PerformClick));
 			Assert.Equal(64, Registry.LocalMachine.OpenSubKey(Display + "\\0001").GetValue("VideoMemory"));
 			Assert.Equal("Do you want to save this change?", Ui.Answer("Yes", save.PerformClick));
-			Assert.Equal("128", Registry.LocalMachine.OpenSubKey(Display + "\\0001").GetValue("VideoMemory"));
+			Assert.Equal(128, Registry.LocalMachine.OpenSubKey(Display + "\\0001").GetValue("VideoMemory"));
+
+			Select("Sample TV Output", "HardwareInformation.MemorySize");
+			Assert.Equal("00-00-00-04", Find<TextBox>("txt_value").Text);
+			Find<TextBox>("txt_value").Text = "00-00-00-08";
+			Ui.Answer("Yes", save.PerformClick);
+			Assert.Equal(new byte[] { 0, 0, 0, 8 }, Registry.LocalMachine.OpenSubKey(Display + "\\0001").GetValue("HardwareInformation.MemorySize"));
+			Select("Sample TV Output", "InstalledDisplayDrivers");
+			Assert.Equal("sampletv,sampletvx", Find<TextBox>("txt_value").Text);
+			Ui.Answer("Yes", save.PerformClick);
+			Assert.Equal(new[] { "sampletv", "sampletvx" }, Registry.LocalMachine.OpenSubKey(Display + "\\0001").GetValue("InstalledDisplayDrivers"));
 
 			Select("Sample VGA Adapter");
 			Find<TextBox>("txt_value").Text = "written";

@@ -80,8 +80,8 @@ namespace DriverControl.Tests
 		}
 
 		/// <summary>
-		/// Does act and presses the button named answer on the message box it shows. Returns the
-		/// box's question, or null when act asked nothing.
+		/// Does act and presses the button named answer on the message box it shows, and OK on a
+		/// notice that follows. Returns the first box's question, or null when act asked nothing.
 		/// </summary>
 		public static string Answer(string answer, Action act)
 		{
@@ -90,9 +90,8 @@ namespace DriverControl.Tests
 			timer.Tick += delegate {
 				Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
 				if (box != null) {
-					timer.Stop();
-					question = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-					box.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == answer).PerformClick();
+					question = question ?? (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+					box.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == answer || b.Text.Replace("&", "") == "OK").PerformClick();
 				}
 			};
 			timer.Start();
