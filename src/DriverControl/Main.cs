@@ -446,9 +446,10 @@ namespace DriverControl
 				string tag = trv_devices.SelectedNode.Tag.ToString();
 				string[] args;
 				args = tag.Split('\\');
-				// The value keeps its registry type, and the bool result is ignored, so a failed
-				// write is silent.
-				DriverControl.set_value(txt_key.Text, txt_value.Text, args[0], args[1]);
+				// The value keeps its registry type, and a failed write is told to the user.
+				if (!DriverControl.set_value(txt_key.Text, txt_value.Text, args[0], args[1])) {
+					MessageBox.Show("The change could not be saved.", this.Text);
+				}
 			}
 		}
 		
