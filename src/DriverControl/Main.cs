@@ -487,8 +487,8 @@ namespace DriverControl
 	}
 	
 	/// <summary>
-	/// Static registry access rooted at the Control\Class key. RegSubKey is shared and gets
-	/// overwritten by every call.
+	/// Static registry access rooted at the Control\Class key. RegSubKey is shared, gets
+	/// overwritten by every call and is closed once read.
 	/// </summary>
 	public class DriverControl
 	{
@@ -514,7 +514,9 @@ namespace DriverControl
 		public static string[] get_devices(string HardwareClass)
 		{
 			RegSubKey = RegKey.OpenSubKey(HardwareClass);
-			return RegSubKey.GetSubKeyNames();
+			string[] devices = RegSubKey.GetSubKeyNames();
+			RegSubKey.Close();
+			return devices;
 		}
 		
 		/// <summary>
@@ -531,12 +533,15 @@ namespace DriverControl
 			string driver;
 			string friendlyname;
 			subkeys1 = RegSubKey.GetSubKeyNames();
+			RegSubKey.Close();
 			foreach (string subkey1 in subkeys1) {
 				RegSubKey = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\" + subkey1);
 				subkeys2 = RegSubKey.GetSubKeyNames();
+				RegSubKey.Close();
 				foreach (string subkey2 in subkeys2) {
 					RegSubKey = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\" + subkey1 + "\\" + subkey2);
 					subkeys3 = RegSubKey.GetSubKeyNames();
+					RegSubKey.Close();
 					foreach (string subkey3 in subkeys3) {
 						RegSubKey = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\" + subkey1 + "\\" + subkey2 + "\\" + subkey3);
 						driver = "";
@@ -550,6 +555,7 @@ namespace DriverControl
 						}
 						catch {
 						}
+						RegSubKey.Close();
 						if (driver != "" && friendlyname != "") {
 							// StringDictionary.Add throws on a duplicate key, so two instances
 							// sharing one Driver value would stop the load.
@@ -574,7 +580,9 @@ namespace DriverControl
 				keypath = keypath + "\\" + Device;
 			}
 			RegSubKey = RegKey.OpenSubKey(keypath);
-			return RegSubKey.GetValueNames();
+			string[] names = RegSubKey.GetValueNames();
+			RegSubKey.Close();
+			return names;
 		}
 			
 		/// <summary>
@@ -591,6 +599,7 @@ namespace DriverControl
 				}
 				RegSubKey = RegKey.OpenSubKey(keypath);
 				object value = RegSubKey.GetValue(Attrib, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
+				RegSubKey.Close();
 				if (value is byte[]) {
 					return BitConverter.ToString((byte[])value);
 				}
@@ -632,6 +641,7 @@ namespace DriverControl
 						break;
 				}
 				RegSubKey.SetValue(Attrib, data, kind);
+				RegSubKey.Close();
 				return true;
 			}
 			catch {
