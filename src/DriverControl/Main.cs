@@ -142,7 +142,7 @@ namespace DriverControl
 			this.lst_settings.Size = new System.Drawing.Size(200, 368);
 			this.lst_settings.Sorted = true;
 			this.lst_settings.TabIndex = 4;
-			this.lst_settings.SelectedIndexChanged += new System.EventHandler(this.Lst_detailsSelectedIndexChanged);
+			this.lst_settings.SelectedIndexChanged += new System.EventHandler(this.Lst_settingsSelectedIndexChanged);
 			//
 			// txt_manufacturer
 			//
@@ -220,7 +220,7 @@ namespace DriverControl
 			this.txt_url.Name = "txt_url";
 			this.txt_url.Size = new System.Drawing.Size(192, 17);
 			this.txt_url.TabIndex = 4;
-			this.txt_url.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.Txt_feedurlLinkClicked);
+			this.txt_url.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.Txt_urlLinkClicked);
 			//
 			// txt_key
 			//
@@ -417,7 +417,7 @@ namespace DriverControl
 			}
 		}
 		
-		void Lst_detailsSelectedIndexChanged(object sender, System.EventArgs e)
+		void Lst_settingsSelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			if (trv_devices.SelectedNode.Nodes.Count == 0 && lst_settings.SelectedItem != null) {
 				string tag = trv_devices.SelectedNode.Tag.ToString();
@@ -437,7 +437,7 @@ namespace DriverControl
 		/// </summary>
 		void Btn_defaultClick (object sender, System.EventArgs e)
 		{
-			Lst_detailsSelectedIndexChanged(sender, e);
+			Lst_settingsSelectedIndexChanged(sender, e);
 		}
 		
 		void Btn_saveClick (object sender, System.EventArgs e)
@@ -477,7 +477,7 @@ namespace DriverControl
 			}
 		}
 		
-		void Txt_feedurlLinkClicked (object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
+		void Txt_urlLinkClicked (object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
 			string url = txt_url.Tag.ToString();
 			// Escapes '&' in the device ID so it is not taken as a query parameter separator.
