@@ -442,7 +442,7 @@ namespace DriverControl
 		
 		void Btn_saveClick (object sender, System.EventArgs e)
 		{
-			if (txt_key.Text != "" && MessageBox.Show("Do you want to save this change?", this.Text, System.Windows.Forms.MessageBoxButtons.YesNo).ToString() == "Yes") {
+			if (txt_key.Text != "" && MessageBox.Show("Do you want to save this change?", this.Text, System.Windows.Forms.MessageBoxButtons.YesNo) == DialogResult.Yes) {
 				string tag = trv_devices.SelectedNode.Tag.ToString();
 				string[] args;
 				args = tag.Split('\\');
@@ -470,7 +470,7 @@ namespace DriverControl
 		
 		void MainFormResize(object sender, System.EventArgs e)
 		{
-			if (this.WindowState.ToString() == "Minimized") {
+			if (this.WindowState == FormWindowState.Minimized) {
 				tray.Text = this.Text;
 				tray.Visible = true;
 				this.Hide();
