@@ -407,7 +407,7 @@ namespace DriverControl
 		void Btn_advancedClick(object sender, System.EventArgs e)
 		{
 			// 356 and 572 are outer widths that hide or show the settings column at x=360. Any
-			// other width counts as collapsed and is widened on the next click.
+			// other width counts as shown and is narrowed on the next click.
 			if (this.Width == 356) {
 				this.Width = 572;
 				btn_advanced.Text = "<<";
@@ -548,8 +548,8 @@ namespace DriverControl
 						friendlyname = "";
 						try {
 							// If either value is missing, GetValue returns null and ToString
-							// throws. The catch then leaves both strings empty, so the instance is
-							// skipped.
+							// throws. The catch then leaves at least one string empty, so the
+							// instance is skipped.
 							driver = RegSubKey.GetValue("Driver").ToString();
 							friendlyname = RegSubKey.GetValue("FriendlyName").ToString();
 						}
